@@ -176,7 +176,7 @@ public class GameTests
         Play("start", "1");
         Place(CoilyPrefab, 0, 0);
         Play("wait 3.5");
-        Assert.True(Host.deathText.activeSelf);
+        Assert.True(Host.deathText.activeSelf && Game.hitFreeze);
         Assert.Null(Host.Find<CoilyScript>());
     }
 

@@ -28,7 +28,6 @@ namespace UnityEngine
             destroyed.Clear();
             routines.Clear();
             contacts.Clear();
-            scene = -1;
             quit = false;
             Time.timeScale = 1;
             scenes[0]();
