@@ -185,10 +185,15 @@ public class GameTests
     {
         Play("start", "3", "3", "3", "3");
         Place(CoilyPrefab, 2, 2);
-        Play("9", "wait 8");
+        Play("9", "wait 4");
         Assert.Null(Host.Find<CoilyScript>());
         Assert.Equal(100 + 25 + 500, Game.score);
-        Assert.False(Game.coilyDied || Game.stageClean);
+        while (Game.coilyDied)
+        {
+            Play("wait 0.1");
+        }
+        Assert.False(Game.stageClean);
+        Assert.Empty(Balls);
     }
 
     [Fact]

@@ -24,6 +24,7 @@ public class SpawnScript : MonoBehaviour
                 StageSingleton.Instance.coilyDied = false;
                 StageSingleton.Instance.stageClean = false;
                 time = 2;
+                continue;
             }
             else
             {
