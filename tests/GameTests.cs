@@ -188,11 +188,11 @@ public class GameTests
         Play("9", "wait 4");
         Assert.Null(Host.Find<CoilyScript>());
         Assert.Equal(100 + 25 + 500, Game.score);
-        while (Game.coilyDied)
+        for (int i = 0; i < 50 && Game.coilyDied; i++)
         {
             Play("wait 0.1");
         }
-        Assert.False(Game.stageClean);
+        Assert.False(Game.coilyDied || Game.stageClean);
         Assert.Empty(Balls);
     }
 
