@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 public static class Host
 {
-    const float frame = 0.02f;
+    public const float frame = 0.02f;
     public static GameObject deathText;
 
     public static void Main()

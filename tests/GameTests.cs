@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test a job of shared/JOBS.md, then the rules they rest on; each starts the host's scene 0.
+// One test for each thing the game does, then the rules they rest on; each starts the host's scene 0.
 public class GameTests
 {
     public GameTests()
@@ -88,8 +88,8 @@ public class GameTests
     public void NoJumpInTheAirNorWhileFrozen()
     {
         Play("start");
-        Engine.Frame(0.02f, KeyCode.Keypad1);
-        Engine.Frame(0.02f, KeyCode.Keypad3);
+        Engine.Frame(Host.frame, KeyCode.Keypad1);
+        Engine.Frame(Host.frame, KeyCode.Keypad3);
         Play("wait 1.2");
         Assert.Equal((1, 0), (Q.row, Q.column));
         Game.hitFreeze = true;
